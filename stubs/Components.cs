@@ -16,11 +16,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger { get; set; }
-
-        internal virtual bool Overlaps(Collider other)
-        {
-            return false;
-        }
     }
 
     public class BoxCollider : Collider
@@ -28,12 +23,8 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = new Vector3(1, 1, 1);
 
-        internal override bool Overlaps(Collider other)
+        internal bool Overlaps(BoxCollider box)
         {
-            if (other is not BoxCollider box)
-            {
-                return false;
-            }
             var (min, max) = Bounds();
             var (otherMin, otherMax) = box.Bounds();
             return min.x < otherMax.x && otherMin.x < max.x && min.y < otherMax.y && otherMin.y < max.y && min.z < otherMax.z && otherMin.z < max.z;

@@ -43,7 +43,7 @@ namespace UnityEngine
         private static readonly List<Routine> routines = new List<Routine>();
         private static readonly List<Invoke> invokes = new List<Invoke>();
         private static readonly HashSet<GameObject> doomed = new HashSet<GameObject>();
-        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        private static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
         private static HashSet<KeyCode> keysNext = new HashSet<KeyCode>();
         private static readonly List<Action> clicks = new List<Action>();
         private static int? sceneToLoad;
@@ -61,7 +61,6 @@ namespace UnityEngine
         /// <summary>Clears everything, kept objects too, loads a scene and runs its first frame, as pressing Play does.</summary>
         public static void Begin(int buildIndex)
         {
-            objects.ForEach(g => g.destroyed = true);
             objects.Clear();
             routines.Clear();
             invokes.Clear();
@@ -236,7 +235,6 @@ namespace UnityEngine
 
         private static void Remove(GameObject gameObject)
         {
-            gameObject.destroyed = true;
             objects.Remove(gameObject);
             StopRoutines(gameObject);
             invokes.RemoveAll(i => i.owner.gameObject == gameObject);
@@ -245,7 +243,7 @@ namespace UnityEngine
         private static void Resume(Routine routine)
         {
             routine.frame = frame;
-            if (routine.owner.gameObject.destroyed || !routine.steps.MoveNext())
+            if (!routine.steps.MoveNext())
             {
                 routines.Remove(routine);
                 return;
@@ -268,7 +266,7 @@ namespace UnityEngine
 
         private static void Send(MonoBehaviour behaviour, string message, params object[] arguments)
         {
-            if (behaviour.gameObject.activeSelf && !behaviour.gameObject.destroyed)
+            if (behaviour.gameObject.activeSelf)
             {
                 behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, arguments);
             }
@@ -278,8 +276,8 @@ namespace UnityEngine
         private static void Step()
         {
             var bodies = Active().Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null).ToList();
-            var triggers = Active().SelectMany(g => g.components).OfType<Collider>().Where(c => c.isTrigger).ToList();
-            var overlaps = new HashSet<(Collider, Collider)>();
+            var triggers = Active().SelectMany(g => g.components).OfType<BoxCollider>().Where(c => c.isTrigger).ToList();
+            var overlaps = new HashSet<(BoxCollider, BoxCollider)>();
 
             foreach (var body in bodies)
             {
@@ -292,7 +290,7 @@ namespace UnityEngine
 
             foreach (var body in bodies)
             {
-                var own = body.GetComponent<Collider>();
+                var own = body.GetComponent<BoxCollider>();
                 foreach (var trigger in triggers.Where(t => own != null && t.gameObject != body.gameObject && own.Overlaps(t)))
                 {
                     overlaps.Add((own, trigger));

@@ -65,7 +65,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool kept;
-        internal bool destroyed;
 
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get; private set; } = true;
