@@ -275,8 +275,9 @@ namespace UnityEngine
         /// <summary>One physics step: gravity, motion, then trigger messages to the moving bodies.</summary>
         private static void Step()
         {
-            var bodies = Active().Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null).ToList();
-            var triggers = Active().SelectMany(g => g.components).OfType<BoxCollider>().Where(c => c.isTrigger).ToList();
+            var active = Active();
+            var bodies = active.Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null).ToList();
+            var triggers = active.SelectMany(g => g.components).OfType<BoxCollider>().Where(c => c.isTrigger).ToList();
             var overlaps = new HashSet<(BoxCollider, BoxCollider)>();
 
             foreach (var body in bodies)

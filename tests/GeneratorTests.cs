@@ -29,11 +29,11 @@ public class GeneratorTests : Play
         Engine.Set(player, "maxHealth", 1000);
 
         Assert.Equal(Cross(0, 0), Tiles().Select(t => t.transform.position));
-        var nulls = Tiles(true).Select(t => t.transform.position).ToArray();
-        Assert.Equal(new[] { 20f, 20, -20, -20, 0, 0, 40, -40 }, nulls.Select(p => p.x));
-        Assert.Equal(new[] { 20f, -20, 20, -20, 40, -40, 0, 0 }, nulls.Select(p => p.z));
-        Assert.Equal(new[] { 20f, 20, 20, 20, 60, 60, 20, 20 }, Tiles(true).Select(t => t.transform.localScale.x));
-        Assert.Equal(new[] { 20f, 20, 20, 20, 20, 20, 60, 60 }, Tiles(true).Select(t => t.transform.localScale.z));
+        var nulls = Tiles(true).Select(t => t.transform).ToArray();
+        Assert.Equal(new[] { 20f, 20, -20, -20, 0, 0, 40, -40 }, nulls.Select(t => t.position.x));
+        Assert.Equal(new[] { 20f, -20, 20, -20, 40, -40, 0, 0 }, nulls.Select(t => t.position.z));
+        Assert.Equal(new[] { 20f, 20, 20, 20, 60, 60, 20, 20 }, nulls.Select(t => t.localScale.x));
+        Assert.Equal(new[] { 20f, 20, 20, 20, 20, 20, 60, 60 }, nulls.Select(t => t.localScale.z));
 
         Engine.Hold("Horizontal", 1);
         RunUntil(() => player.transform.position.x > 12, 120);
