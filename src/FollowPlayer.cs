@@ -9,7 +9,7 @@ public class FollowPlayer : MonoBehaviour
 
     private void Start()
     {
-        offset = transform.position;
+        offset = transform.position - player.transform.position;
     }
 
     private void Update()

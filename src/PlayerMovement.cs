@@ -84,8 +84,8 @@ public class PlayerMovement : MonoBehaviour
 
 
     /// <summary>
-    /// Set when OnTriggerStay starts a health change and cleared only at the end of HelathCounter,
-    /// so further stays are ignored in between.
+    /// Set when HelathCounter starts a health change and cleared only at its end, so further stays
+    /// are ignored in between.
     /// </summary>
     private bool counting = false; 
     void Start()
@@ -171,6 +171,7 @@ public class PlayerMovement : MonoBehaviour
     /// </summary>
     private IEnumerator HelathCounter(int value)
     {
+        counting = true;
         yield return new WaitForSeconds(.5f);
 
         if (health + value > maxHealth || health + value < minHealth)
@@ -202,8 +203,6 @@ public class PlayerMovement : MonoBehaviour
     {
         if (counting == false)
         {
-            counting = true;
-
             //Electro
             if (other.CompareTag("Electro"))
             {

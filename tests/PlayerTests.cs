@@ -77,6 +77,28 @@ public class PlayerTests : Play
     }
 
     [Fact]
+    public void HealthStillChangesAfterThePlayerEntersABorder()
+    {
+        Load(1);
+        var text = Find<TextMeshProUGUI>("HealthText");
+        var body = GameObject.Find("Player").GetComponent<Rigidbody>();
+        Assert.NotEqual(0, CentreChange());
+
+        Engine.Hold("Horizontal", 1);
+        Engine.Hold("Vertical", 1);
+        RunUntil(() => body.useGravity, 120);
+        Engine.Frames(45);
+        Engine.Hold("Horizontal", -1);
+        Engine.Hold("Vertical", -1);
+        Engine.Frames(45);
+        Engine.Hold("Horizontal", 0);
+        Engine.Hold("Vertical", 0);
+        string before = text.text;
+        RunUntil(() => text.text != before, 40);
+        Assert.Equal(GameManager.GameStatus.Gaming, GameManager.instance.gameStatus);
+    }
+
+    [Fact]
     public void HealthIsGreenOnlyMoreThanTenInsideTheBounds()
     {
         Load(1);
