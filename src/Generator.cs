@@ -136,45 +136,45 @@ public class Generator : MonoBehaviour
         junk_collections.Add(
             Instantiate(
                 Generation_Tiles[memmory[0]],
-                new Vector3((float)center_Position.x * (float)increment,
-                (float)center_Position.y,
-                (float)center_Position.z * (float)increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
+                new Vector3(center_Position.x * increment,
+                center_Position.y,
+                center_Position.z * increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
 
         rotation = Random.Range(1, 5);
 
         junk_collections.Add(
             Instantiate(
                 Generation_Tiles[memmory[1]],
-                new Vector3(((float)center_Position.x + 1) * (float)increment,
-                (float)center_Position.y,
-                (float)center_Position.z * (float)(increment)), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
+                new Vector3((center_Position.x + 1) * increment,
+                center_Position.y,
+                center_Position.z * increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
 
         rotation = Random.Range(1, 5);
 
         junk_collections.Add(
             Instantiate(
                 Generation_Tiles[memmory[2]],
-                new Vector3(((float)center_Position.x - 1) * (float)increment,
-                (float)center_Position.y,
-                ((float)center_Position.z) * (float)increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
+                new Vector3((center_Position.x - 1) * increment,
+                center_Position.y,
+                center_Position.z * increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
 
         rotation = Random.Range(1, 5);
 
         junk_collections.Add(
             Instantiate(
                 Generation_Tiles[memmory[3]],
-                new Vector3((float)center_Position.x * (float)increment,
-                (float)center_Position.y,
-                ((float)center_Position.z + 1) * (float)increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
+                new Vector3(center_Position.x * increment,
+                center_Position.y,
+                (center_Position.z + 1) * increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
 
         rotation = Random.Range(1, 5);
 
         junk_collections.Add(
             Instantiate(
                 Generation_Tiles[memmory[4]],
-                new Vector3((float)center_Position.x * (float)increment,
-                (float)center_Position.y,
-                ((float)center_Position.z - 1) * (float)increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
+                new Vector3(center_Position.x * increment,
+                center_Position.y,
+                (center_Position.z - 1) * increment), Quaternion.Euler(new Vector3(0, 90 * rotation, 0))));
 
         Null_Crossings();
     }
